@@ -103,7 +103,7 @@ namespace MVPChainingFactory.Presenters
 		/// <summary>
 		/// In mode A, a presenter that handles the request returns without forwarding it. In mode
 		/// B, it handles the request and still passes it on. A presenter that cannot handle the
-		/// request always forwards it, in either mode.
+		/// request forwards it in mode A or B. In mode DoNotChain, it never forwards the request.
 		/// </summary>
 		public virtual void HandleRequest()
 		{
@@ -130,7 +130,7 @@ namespace MVPChainingFactory.Presenters
 			}
 
 			// Forward the request along the chain
-			if (this.Next != null)
+			if (this.Next != null && this.ChainMode != PresenterChainMode.DoNotChain)
 				this.Next.HandleRequest();
 		}
 
