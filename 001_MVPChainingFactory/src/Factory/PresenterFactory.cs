@@ -399,13 +399,11 @@ namespace MVPChainingFactory.Factory
 					if (t.IsClass)
 					{
 						// The base-type walk accepts indirect subclasses of Presenter too.
-						// Abstract subclasses are also accepted, and ConstructSkeletonNode gives
-						// them no special handling.
 						while (parentType != typeof(object)
 							&& parentType != null)
 						{
 							if (parentType == typeof(Presenter)
-								&& parentType.IsAbstract)
+								&& !t.IsAbstract)
 							{
 
 								// Verify positional metadata
