@@ -49,8 +49,9 @@ namespace MVPChainingFactory.Tests
 
 			Presenter head = PresenterFactory.BuildPresenterChain(this._view, PresenterChainMode.B);
 
-			Assert.Equal(new[] { "DefaultPresenter", "P5", "P4", "P3", "P2", "P1" },
-				Array.ConvertAll(TypesOf(head), t => t.Name));
+			Assert.Equal(
+				new[] { typeof(DefaultPresenter), typeof(P5), typeof(P4), typeof(P3), typeof(P2), typeof(P1) },
+				TypesOf(head));
 			Assert.All(ToList(head), p =>
 			{
 				Assert.Same(this._view, p.View);
@@ -101,8 +102,7 @@ namespace MVPChainingFactory.Tests
 			// Either key makes the factory rescan at once, here from another assembly.
 			PresenterFactory.PresenterAssembly = "MVPChainingFactoryPresenters";
 			this._metadataCache.Invalidate();
-			Assert.Equal("DefaultPresenter",
-				PresenterFactory.BuildPresenterChain(this._view, PresenterChainMode.A).GetType().Name);
+			Assert.IsType<DefaultPresenter>(PresenterFactory.BuildPresenterChain(this._view, PresenterChainMode.A));
 
 			PresenterFactory.PresenterAssembly = TestPresentersAssembly;
 			this._chainCache.Invalidate();
