@@ -72,6 +72,23 @@ namespace MVPChainingFactory.Tests
 				TypesOf(PresenterFactory.BuildPresenterChain(this._view, PresenterChainMode.A)));
 		}
 
+		/// <summary>
+		/// A node compared with the last node, which gives no answer, goes beside the reference node.
+		/// </summary>
+		[Fact]
+		public void InsertingAgainstTheLastNodeWithNoAnswerPlacesTheNodeAfterTheReference()
+		{
+			PresenterSkeletonChain chain = new PresenterSkeletonChain();
+			LinkedListNode<PresenterSkeleton> middle = chain.AddLast(new PresenterSkeleton(typeof(MiddlePresenter)));
+			chain.AddLast(new PresenterSkeleton(typeof(AfterMiddlePresenter)));
+
+			LinkedListNode<PresenterSkeleton> newNode =
+				new LinkedListNode<PresenterSkeleton>(new PresenterSkeleton(typeof(AfterMiddlePresenter)));
+			chain.InsertPresenter(middle, newNode, false);
+
+			Assert.Same(newNode, middle.Next);
+		}
+
 		[Fact]
 		public void InvalidConfigurationOrPresentersThrow()
 		{

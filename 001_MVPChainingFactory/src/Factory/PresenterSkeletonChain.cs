@@ -58,15 +58,14 @@ namespace MVPChainingFactory.Factory
 
 				// Check if we need to check to the left or to the right.
 				LinkedListNode<PresenterSkeleton> lhs = (newNodeBeforeReference) ? referenceNode.Previous : referenceNode.Next;
-				// If the neighbour gives no answer, the node after it is tried once. If the
-				// neighbour was the last node, that node is null, and IsRDependent would throw on
-				// it.
+				// If the neighbour gives no answer, the node after it is tried once, if there is one.
 				Dependency d = Dependency.NotDefined;
 				if (lhs != null)
 					if ((d = PresenterFactory.IsRDependent(lhs, newNode, false)) == Dependency.NotDefined)
 					{
 						lhs = lhs.Next;
-						d = PresenterFactory.IsRDependent(lhs, newNode, false);
+						if (lhs != null)
+							d = PresenterFactory.IsRDependent(lhs, newNode, false);
 					}
 
 				// ComesAfter makes the method recurse rightwards from the neighbour, so the node
