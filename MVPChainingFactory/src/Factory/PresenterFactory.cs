@@ -321,11 +321,8 @@ namespace MVPChainingFactory.Factory
 	
 			ctorCache[presenterType] = ci;
 
-			LinkedListNode<PresenterSkeleton> newNode = 
-				new LinkedListNode<PresenterSkeleton>
-					(new PresenterSkeleton(presenterType));
-
-			return newNode;
+			return new LinkedListNode<PresenterSkeleton>
+				(new PresenterSkeleton(presenterType));
 		}
 
 		/// <remarks>

@@ -35,7 +35,7 @@ namespace MVPChainingFactory.Presenters
 		/// the view instance. He/she will be expected to use the View property
 		/// to work with this object for state management.
 		/// </summary>
-        public Presenter() : this((IView) null) {}
+        public Presenter() : this(null) {}
 
 		#endregion
 
